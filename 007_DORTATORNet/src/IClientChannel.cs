@@ -1,0 +1,9 @@
+namespace DORTATOR.Net
+{
+    public interface IClientChannel:IMonitorChannel
+    {
+        
+        void sendMsg(string msg);
+        
+    }
+}
