@@ -9,7 +9,10 @@ using Castle.MicroKernel.SubSystems.Configuration;
 using Castle.Windsor.Configuration.Interpreters;
 using DORTATOR.Net;
 using Castle.MicroKernel;
-using Castle.Model;
+using Castle.Core;
+using Castle.Core.Internal;
+using Castle.MicroKernel.Registration;
+using System.Linq;
 
 namespace DORTATOR
 {
@@ -20,7 +23,11 @@ namespace DORTATOR
     {
         protected IWindsorContainer _container;
 
-        private ServiceProxy _serviceProxy;
+        private Net.ServiceProxy _serviceProxy;
+
+        public static ILogService SysLogger { get; private set; }
+
+        public static IMessageQueue MessageQueue { get; private set; }
 
         /// <summary>
         /// 构造器
@@ -34,14 +41,16 @@ namespace DORTATOR
             XmlInterpreter intp = new XmlInterpreter("Config/sys_config.xml");
             XmlInterpreter intp2 = new XmlInterpreter("Config/app_config.xml");
 
-            intp.ProcessResource(intp.Source, store);
-            intp2.ProcessResource(intp2.Source, store);
+            // The interpreters only read the kernel's resource subsystem.
+            IKernel kernel = new DefaultKernel();
+            intp.ProcessResource(intp.Source, store, kernel);
+            intp2.ProcessResource(intp2.Source, store, kernel);
 
             _container = new WindsorContainer(store);
 
             // Facilities are added before components are registered so that startable components
             // registered afterwards are picked up.
-            _container.AddFacility("startable", new Castle.Facilities.Startable.StartableFacility());
+            _container.AddFacility(new Castle.Facilities.Startable.StartableFacility());
             // Hook for subclasses, called from the constructor before init, so overrides run
             // before any component or the broker is registered.
             addDbFacility();
@@ -55,18 +64,20 @@ namespace DORTATOR
         {
             // The message queue is built from the configured log service, so ILogService must
             // already be present from the configuration files.
-            IMessageQueue mq = new RemoteHelper(this[typeof(ILogService)] as ILogService).MessageQueue;
+            SysLogger = this[typeof(ILogService)] as ILogService;
+            IMessageQueue mq = new RemoteHelper(SysLogger).MessageQueue;
+            MessageQueue = mq;
             //注册消息中介
-            _container.Kernel.AddComponentInstance("dortator.mqhelper", typeof(IMessageQueue), mq);
+            _container.Register(Component.For<IMessageQueue>().Instance(mq).Named("dortator.mqhelper"));
             //注入组件
             if (ht != null && ht.Count > 0)
                 registerComponents(ht);
 
             //服务代理
-            _serviceProxy = new ServiceProxy(_container, mq);
+            _serviceProxy = new Net.ServiceProxy(_container, mq);
         }
 
-        public void dispose()
+        public void Dispose()
         {
             _container.Dispose();
         }
@@ -89,7 +100,7 @@ namespace DORTATOR
                 // Every value in the dictionary must be a Type, keyed by its component name;
                 // anything else throws an invalid cast.
                 Type cls_t = (Type)em.Value;
-                _container.AddComponent(key, cls_t);
+                _container.Register(Component.For(cls_t).Named(key));
             }
         }
 
@@ -101,13 +112,13 @@ namespace DORTATOR
         /// <param name="clsType"></param>
         public void registerComponent(string key, Type service, Type clsType)
         {
-            _container.AddComponent(key, service, clsType);
+            _container.Register(Component.For(service).ImplementedBy(clsType).Named(key));
         }
         /// <summary>
         /// 释放组件资源
         /// </summary>
         /// <param name="obj"></param>
-        public void release(Object obj)
+        public void Release(Object obj)
         {
             _container.Release(obj);
         }
@@ -118,7 +129,7 @@ namespace DORTATOR
             {
                 // Resolving an unregistered key throws from the container instead of returning
                 // null.
-                return _container[Key];
+                return _container.Resolve(Key, typeof(object));
             }
         }
 
@@ -126,7 +137,7 @@ namespace DORTATOR
         {
             get
             {
-                return _container[Servicetype];
+                return _container.Resolve(Servicetype);
             }
         }
 
@@ -167,7 +178,7 @@ namespace DORTATOR
                 ComponentModel cm = (ComponentModel)item;
                 ComponentNodeInfo node_info = new ComponentNodeInfo();
                 node_info.Key = cm.Name;
-                node_info.Sevice = GetPossibleNullName(cm.Service);
+                node_info.Sevice = GetPossibleNullName(cm.Services.FirstOrDefault());
                 node_info.Implementation = GetPossibleNullName(cm.Implementation);
                 // Entries are keyed by the ComponentModel itself, not by name, so callers look up
                 // the node info through the model.
@@ -184,8 +195,8 @@ namespace DORTATOR
 
         public IDictionary getDependers(string key)
         {
-            // True selects cm.Dependers and false selects cm.Dependents; an unknown key gives an
-            // empty dictionary, not null.
+            // True selects the nodes whose Dependents hold cm and false selects cm.Dependents; an
+            // unknown key gives an empty dictionary, not null.
             return getLinkedNode(key, true);
         }
 
@@ -204,14 +215,14 @@ namespace DORTATOR
                 return items;
             }
 
-            GraphNode[] nodes = isDepender ? cm.Dependers : cm.Dependents;
+            GraphNode[] nodes = isDepender ? Array.FindAll(Kernel.GraphNodes, n => n.Dependents.Contains(cm)) : cm.Dependents;
 
             foreach (GraphNode item in nodes)
             {
                 ComponentModel model = (ComponentModel)item;
                 ComponentNodeInfo node_info = new ComponentNodeInfo();
                 node_info.Key = model.Name;
-                node_info.Sevice = GetPossibleNullName(model.Service);
+                node_info.Sevice = GetPossibleNullName(model.Services.FirstOrDefault());
                 node_info.Implementation = GetPossibleNullName(model.Implementation);
                 items[model] = node_info;
             }

@@ -1,7 +1,6 @@
 using System.Collections;
 using Castle.Windsor;
 using NHibernate;
-using DORTATOR.Container;
 
 namespace DORTATOR {
   public class DbContainer:SimpleContainer {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DORTATOR.Config;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting;
 using DORTATOR.Utility;
@@ -15,7 +14,7 @@ namespace DORTATOR.Net
 {
     public class RemoteHelper
     {
-        private IMessageQueue _mq = null;
+        private static IMessageQueue _mq = null;
 
         private ParametersHelper ph = null;
         private ILogService _sysLogger = null;

@@ -4,7 +4,7 @@ using DORTATOR.Utility;
 namespace TimeMgr.Data
 {
 	[TestFixture]
-	public class Tester
+	public partial class Tester
 	{
 		[SetUp]
 		public void Init()

@@ -131,17 +131,8 @@ namespace TimeMgr.Data
 	}
 
 	[TestFixture]
-	public class Tester
+	public partial class Tester
 	{
-		[SetUp] 
-		public void Init()
-		{
-		}
-
-		[TearDown]
-		public void Finish()
-		{
-		}
 
 		[Test]
 		public void testConfig()

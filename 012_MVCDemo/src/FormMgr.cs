@@ -119,10 +119,10 @@ namespace MVCDemo
                     break;
                 case "AddNew":
                     AddNew();
-                    Status =  DataSourceStatus.newData;
+                    Status =  DataSourceStatus.Add;
                     break;
                 case "Update":
-                    Status = DataSourceStatus.modifyData;
+                    Status = DataSourceStatus.Update;
                     break;
                 case "GoFirst":
                     ViewMgr.Position = 0;
@@ -177,7 +177,7 @@ namespace MVCDemo
         private void input_Notify(ParametersHelper ps)
         {
             // Any notice from the edit panel returns every panel to Normal mode.
-            Status = DataSourceStatus.Normal;
+            Status = DataSourceStatus.Browse;
         }
     }
 }

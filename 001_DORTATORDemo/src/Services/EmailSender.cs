@@ -4,7 +4,8 @@ using DORTATOR.Interface;
 using DORTATOR.Utility;
 using System.Collections;
 using System.Timers;
-using Castle.Model;
+using System.Net.Mail;
+using Castle.Core;
 
 namespace DORTATOR.Demo.Services
 {
@@ -99,6 +100,12 @@ namespace DORTATOR.Demo.Services
             bool ret = true;
             try
             {
+                // Host, port and sender come from system.net/mailSettings in App.config.
+                MailMessage msg = new MailMessage();
+                msg.To.Add(ph["To"].ToString());
+                msg.Subject = ph["Subject"].ToString();
+                msg.Body = ph["Body"].ToString();
+                new SmtpClient().Send(msg);
             }
             catch
             {

@@ -9,7 +9,7 @@ namespace DORTATOR.Demo
 	/// 自动化单元测试
 	/// </summary>
 	[TestFixture]
-	public class Tester
+	public partial class Tester
 	{
 		#region NUnit Delegates
 		/// <summary>

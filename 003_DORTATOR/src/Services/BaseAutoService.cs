@@ -2,7 +2,7 @@ namespace DORTATOR.Services
 {
     using System.Timers;
 	using Interface;
-	using Castle.Model;
+	using Castle.Core;
 	
 	/// <summary>
 	/// 具备自动检测实现的service基类

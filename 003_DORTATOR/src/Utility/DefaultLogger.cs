@@ -10,7 +10,7 @@ namespace DORTATOR.Utility
 	{
 		public DefaultLogger()
 		{
-			log4net.Config.XmlConfigurator.ConfigureAndWatch(new FileInfo("Config\\config.log4net"));
+			log4net.Config.XmlConfigurator.ConfigureAndWatch(new FileInfo("Config/config.log4net"));
 		}
 		
 		/// <summary>
@@ -19,7 +19,7 @@ namespace DORTATOR.Utility
 		/// <param name="CfgFile"></param>
 		public DefaultLogger(string CfgFile)
 		{
-			log4net.Config.XmlConfigurator.ConfigureAndWatch(new FileInfo("Config\\"+CfgFile));
+			log4net.Config.XmlConfigurator.ConfigureAndWatch(new FileInfo("Config/"+CfgFile));
 		}
 		#region ILogService 成员
 		public void DEBUG(string msg)

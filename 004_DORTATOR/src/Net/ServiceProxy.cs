@@ -26,7 +26,7 @@ namespace DORTATOR.Net
             _mq = mq;
             // The log service must be resolvable at construction, since every request path writes
             // to it.
-            log = container[typeof(ILogService)] as ILogService;
+            log = container.Resolve(typeof(ILogService)) as ILogService;
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace DORTATOR.Net
             try
             {
                 //注意，当容器中没有对应的服务者时，会抛出异常。因此这里需要try.
-                IService s = _container[ServiceName] as IService;
+                IService s = _container.Resolve(ServiceName, typeof(object)) as IService;
                 //是否存在服务。
                 try
                 {

@@ -2,18 +2,12 @@ using NUnit.Framework;
 using DORTATOR.Utility;
 namespace DORTATOR.Demo {
   [TestFixture]
-  public class Tester {
-    [SetUp]
-    public void Init() {
-    }
-    [TearDown]
-    public void Finish() {
-    }
+  public partial class Tester {
     /// <summary>
     /// Writes a sample dbs_config.xml to the working directory, in the layout AllDatabaseConfig
     /// loads.
     /// </summary>
-    public void testConfig() {
+    public void testDbConfig() {
       ORM.DatabaseConfig[] dbcfgList=new ORM.DatabaseConfig[]{
         new ORM.DatabaseConfig("DB1","","mssql","server=.;uid=sa;pwd=;database=Kanban"),
         new ORM.DatabaseConfig("DB2","db2","mssql","server=.;uid=sa;pwd=;database=Kanban")

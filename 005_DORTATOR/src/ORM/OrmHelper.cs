@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Collections;
-using Castle.Model.Configuration;
+using Castle.Core.Configuration;
 using Castle.MicroKernel;
 using Castle.Windsor;
 using Castle.Facilities.AutomaticTransactionManagement;
@@ -26,7 +26,7 @@ namespace DORTATOR.ORM {
     }
     
     #region Orm Settings Facility
-    protected virtual void setNHibernateCfg(Castle.Model.Configuration.IConfiguration settings,DatabaseConfig dbcfg) {
+    protected virtual void setNHibernateCfg(Castle.Core.Configuration.IConfiguration settings,DatabaseConfig dbcfg) {
       string driver=null,dialect=null;
       // Only a DbType of "mysql" in any case selects MySQL. Every other value falls back to the
       // SQL Server driver and dialect.
@@ -48,7 +48,7 @@ namespace DORTATOR.ORM {
     private ArrayList getMapFiles(string dbid) {
       // This relative path resolves against the current directory. Every file in MapFiles\<ID> is
       // added, whatever its extension, and a missing folder throws.
-      string path="MapFiles\\";
+      string path="MapFiles/";
       ArrayList list=new ArrayList();
       foreach(string file in Directory.GetFiles(path+dbid)) {
         FileInfo info=new FileInfo(file);
@@ -56,10 +56,10 @@ namespace DORTATOR.ORM {
       }
       return list;
     }
-    private void setMapFiles(Castle.Model.Configuration.IConfiguration resources,string DbID) {
+    private void setMapFiles(Castle.Core.Configuration.IConfiguration resources,string DbID) {
       MutableConfiguration resourceItem;
       foreach(string file in getMapFiles(DbID)) {
-        resourceItem=resources.Children.Add(new MutableConfiguration("resource")) as MutableConfiguration;
+        resourceItem=((MutableConfiguration)resources).CreateChild("resource");
         resourceItem.Attributes["name"]=file;
       }
     }
@@ -70,17 +70,17 @@ namespace DORTATOR.ORM {
     public void buildDbFactoryCfg(IConfiguration confignode,DatabaseConfig dbcfg) {
       // The factory id is the key that getSession looks up directly and that createTables looks up
       // with ".cfg" appended.
-      MutableConfiguration factory=confignode.Children.Add(new MutableConfiguration("factory")) as MutableConfiguration;
+      MutableConfiguration factory=((MutableConfiguration)confignode).CreateChild("factory");
       factory.Attributes["id"]=dbcfg.ID;
       factory.Attributes["alias"]=dbcfg.Alias;
-      MutableConfiguration settings=factory.Children.Add(new MutableConfiguration("settings")) as MutableConfiguration;
-      settings.Children.Add(new MutableConfiguration("item","NHibernate.Connection.DriverConnectionProvider")).Attributes["key"]="hibernate.connection.provider";
-      settings.Children.Add(new MutableConfiguration("item",dbcfg.ConnectString)).Attributes["key"]="hibernate.connection.connection_string";
-      settings.Children.Add(new MutableConfiguration("item","4")).Attributes["key"]="hibernate.connection.pool_size";
-      settings.Children.Add(new MutableConfiguration("item","false")).Attributes["key"]="hibernate.prepare_sql";
+      MutableConfiguration settings=factory.CreateChild("settings");
+      settings.CreateChild("item","NHibernate.Connection.DriverConnectionProvider").Attributes["key"]="hibernate.connection.provider";
+      settings.CreateChild("item",dbcfg.ConnectString).Attributes["key"]="hibernate.connection.connection_string";
+      settings.CreateChild("item","4").Attributes["key"]="hibernate.connection.pool_size";
+      settings.CreateChild("item","false").Attributes["key"]="hibernate.prepare_sql";
       this.setNHibernateCfg(settings,dbcfg);
 
-      MutableConfiguration resources=factory.Children.Add(new MutableConfiguration("resources")) as MutableConfiguration;
+      MutableConfiguration resources=factory.CreateChild("resources");
       this.setMapFiles(resources,dbcfg.ID);
     }
     public static void addHibernateFacility(IWindsorContainer container) {
@@ -93,12 +93,12 @@ namespace DORTATOR.ORM {
       // The configuration must be in the store under "nhibernate" before the NHibernate facility
       // is added, since the facility reads it when it is registered.
       container.Kernel.ConfigurationStore.AddFacilityConfiguration("nhibernate",hibernate);
-      container.AddFacility("transaction",new TransactionFacility());   
-      container.AddFacility("nhibernate",new NHibernateFacility());
+      container.AddFacility(new TransactionFacility());   
+      container.AddFacility(new NHibernateFacility());
     
     }
     public static void createTables(IWindsorContainer container,string dbID) {
-      Configuration cfg=container[dbID+".cfg"] as Configuration;
+      Configuration cfg=container.Resolve(dbID+".cfg",typeof(Configuration)) as Configuration;
       NHibernate.Tool.hbm2ddl.SchemaExport schemaExport=new NHibernate.Tool.hbm2ddl.SchemaExport(cfg);
       // Drop runs before Create, so existing tables for the mapped classes and their data are
       // removed. Both calls print the script and execute it.
@@ -107,7 +107,7 @@ namespace DORTATOR.ORM {
     }
 		public static ISession getSession(IWindsorContainer container,string dbID) {
 			//make the session
-			ISessionFactory _sessionFactory = container[dbID] as ISessionFactory;
+			ISessionFactory _sessionFactory = container.Resolve(dbID,typeof(ISessionFactory)) as ISessionFactory;
 			// The caller owns the returned session and must close it.
 			return _sessionFactory.OpenSession();
 		}
