@@ -94,7 +94,7 @@ namespace DORTATOR.UIP
 			}
 			
 			//动态加载dll插件
-			string[] files=Directory.GetFiles(Application.StartupPath+"\\Plugins");
+			string[] files=Directory.GetFiles(Application.StartupPath+"/Plugins");
 			FileInfo file;
 			foreach (string strFile in files)
 			{
