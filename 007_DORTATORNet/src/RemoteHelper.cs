@@ -14,6 +14,7 @@ namespace DORTATOR.Net
 {
     public class RemoteHelper
     {
+        // One proxy for the process: its client channel can be registered only once.
         private static IMessageQueue _mq = null;
 
         private ParametersHelper ph = null;
