@@ -36,18 +36,23 @@ namespace DORTATOR.Tests
             return dto;
         }
 
-        /// <summary>Queues the request for serviceName and waits for the answer.</summary>
-        private static ParametersHelper askQueue(string serviceName, DTO dto, int seconds)
+        /// <summary>Polls the queue for the answer to request id, for at most the given seconds.</summary>
+        private static DTO waitForResult(string id, int seconds)
         {
-            string id = SimpleContainer.MessageQueue.sendRequestToQueue(serviceName, dto);
-            for (int i = 0; i < seconds * 10; i++)
+            DTO result = null;
+            for (int i = 0; i < seconds * 10 && result == null; i++)
             {
-                DTO result = SimpleContainer.MessageQueue.receieveResultFromQueue(id);
-                if (result != null)
-                    return new ParametersHelper(result.ResponseArgs);
                 Thread.Sleep(100);
+                result = SimpleContainer.MessageQueue.receieveResultFromQueue(id);
             }
-            return null;
+            return result;
+        }
+
+        /// <summary>Queues the request for serviceName and waits for the answer.</summary>
+        private static ParametersHelper askQueue(string serviceName, DTO dto)
+        {
+            DTO result = waitForResult(SimpleContainer.MessageQueue.sendRequestToQueue(serviceName, dto), 5);
+            return result == null ? null : new ParametersHelper(result.ResponseArgs);
         }
 
         [Test]
@@ -63,15 +68,15 @@ namespace DORTATOR.Tests
         {
             Assert.IsInstanceOf<MathService>(_container["demo.math"]);
 
-            ParametersHelper ok = askQueue("demo.math", request(new Parameter("F(x,y)", "x-y"), new Parameter("x", "6"), new Parameter("y", "7")), 5);
+            ParametersHelper ok = askQueue("demo.math", request(new Parameter("F(x,y)", "x-y"), new Parameter("x", "6"), new Parameter("y", "7")));
             Assert.AreEqual(0, ok["ErrorCode"]);
             Assert.AreEqual("-1", ok["Result"]);
 
-            ParametersHelper missing = askQueue("demo.math", request(new Parameter("F(x,y)", "x+y"), new Parameter("x", "6")), 5);
+            ParametersHelper missing = askQueue("demo.math", request(new Parameter("F(x,y)", "x+y"), new Parameter("x", "6")));
             Assert.AreEqual(-1, missing["ErrorCode"]);
             Assert.AreEqual("InvalidParameters:没有y！", missing["ErrorMsg"]);
 
-            ParametersHelper byZero = askQueue("demo.math", request(new Parameter("F(x,y)", "x/y"), new Parameter("x", "6"), new Parameter("y", "0")), 5);
+            ParametersHelper byZero = askQueue("demo.math", request(new Parameter("F(x,y)", "x/y"), new Parameter("x", "6"), new Parameter("y", "0")));
             Assert.AreEqual(1002, byZero["ErrorCode"]);
         }
 
@@ -93,12 +98,7 @@ namespace DORTATOR.Tests
             string id = SimpleContainer.MessageQueue.sendRequestToQueue("test.echo", request(new Parameter("text", "ping")));
             EchoService service = new EchoService(SimpleContainer.MessageQueue, SimpleContainer.SysLogger);
             service.Start();
-            DTO result = null;
-            for (int i = 0; i < 80 && result == null; i++)
-            {
-                Thread.Sleep(100);
-                result = SimpleContainer.MessageQueue.receieveResultFromQueue(id);
-            }
+            DTO result = waitForResult(id, 8);
             service.Stop();
 
             Assert.IsNotNull(result, "no answer within the 3 s poll");
