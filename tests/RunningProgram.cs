@@ -38,9 +38,7 @@ namespace DORTATOR.Tests
 
         public bool WaitFor(string text)
         {
-            for (int i = 0; i < 200 && !Output.Contains(text); i++)
-                Thread.Sleep(100);
-            return Output.Contains(text);
+            return Wait.Until(() => Output.Contains(text), 20);
         }
 
         public void Dispose()
@@ -50,6 +48,21 @@ namespace DORTATOR.Tests
             _process.StandardInput.WriteLine("q");
             if (!_process.WaitForExit(3000))
                 _process.Kill();
+        }
+    }
+
+    public static class Wait
+    {
+        /// <summary>Checks done, then again every 100 ms until it holds or the seconds run out.</summary>
+        public static bool Until(Func<bool> done, int seconds)
+        {
+            bool held = done();
+            for (int i = 0; i < seconds * 10 && !held; i++)
+            {
+                Thread.Sleep(100);
+                held = done();
+            }
+            return held;
         }
     }
 

@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Threading;
 using DORTATOR.Demo.Components;
 using DORTATOR.Interface;
 using DORTATOR.Services;
@@ -40,11 +39,7 @@ namespace DORTATOR.Tests
         private static DTO waitForResult(string id, int seconds)
         {
             DTO result = null;
-            for (int i = 0; i < seconds * 10 && result == null; i++)
-            {
-                Thread.Sleep(100);
-                result = SimpleContainer.MessageQueue.receieveResultFromQueue(id);
-            }
+            Wait.Until(() => (result = SimpleContainer.MessageQueue.receieveResultFromQueue(id)) != null, seconds);
             return result;
         }
 

@@ -104,13 +104,11 @@ namespace DORTATOR.Tests
             Thread.Sleep(200);
             Assert.IsNull(atServer);
             client.sendMsg("world</DATA>");
-            for (int i = 0; i < 50 && atServer == null; i++)
-                Thread.Sleep(100);
+            Wait.Until(() => atServer != null, 5);
             Assert.AreEqual("hello world</DATA>", atServer);
 
             server.sendMsgToClient("pong</DATA>", 1);
-            for (int i = 0; i < 50 && atClient == null; i++)
-                Thread.Sleep(100);
+            Wait.Until(() => atClient != null, 5);
             Assert.AreEqual("pong</DATA>", atClient);
         }
     }
