@@ -67,6 +67,20 @@ namespace DORTATOR.Tests
         [Test]
         public void AddNewAndEditSwitchThePanelsUntilOK()
         {
+            // Edit row 003 as a user does: the Remark box loses the focus to OK before the click.
+            for (int i = 0; i < 3; i++)
+                click(_frm.navidation, "btnGoNext");
+            click(_frm.navidation, "btnEdit");
+            Control remark = _frm.input.Controls["txtRemark"];
+            remark.Focus();
+            remark.Text = "Changed";
+            _frm.input.Controls["btnOK"].Focus();
+            click(_frm.input, "btnOK");
+            click(_frm.navidation, "btnGoNext");
+            Assert.AreEqual("Changed", _frm.output.Source[3]["Remark"]);
+            for (int i = 0; i < 3; i++)
+                Assert.AreEqual("Remark(" + i + ")", _frm.output.Source[i]["Remark"]);
+
             click(_frm.navidation, "btnAddNew");
             Assert.AreEqual(21, view.Count);
             Assert.AreEqual("???", _frm.input.Controls["txtCode"].Text);

@@ -38,6 +38,11 @@ namespace TimeMgr.UIC
 
 		public void unbind()
 		{
+            // Under Mono a Binding taken out of DataBindings still writes its box into its old row on
+            // Validating, so the old bindings stop writing before they are cleared.
+            foreach (Control tb in new Control[] { txtCode, txtRemark })
+                foreach (Binding b in tb.DataBindings)
+                    b.DataSourceUpdateMode = DataSourceUpdateMode.Never;
             if (txtCode.DataBindings.Count > 0)
                 txtCode.DataBindings.Clear();
             if (txtRemark.DataBindings.Count > 0)
