@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Threading;
 using DORTATOR.Net;
 using DORTATOR.Utility;
@@ -69,6 +70,23 @@ namespace DORTATOR.Tests
             DTO result = (DTO)new DefaultDataTransform().toObject(answer, typeof(DTO));
             Assert.AreEqual(request.TransactionID, result.TransactionID);
             Assert.AreEqual("Put msg to queue-->b@example.org", new ParametersHelper(result.ResponseArgs)["Msg"]);
+        }
+
+        [Test]
+        public void ServerStartsWithAnHourlyCleaningAndTwoHundredRetries()
+        {
+            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            string folder = Path.Combine(Path.GetTempPath(), "mmq_hourly");
+            Directory.CreateDirectory(Path.Combine(folder, "Config"));
+            File.Copy(Path.Combine(bin, "Config/config.log4net"), Path.Combine(folder, "Config/config.log4net"), true);
+            File.WriteAllText(Path.Combine(folder, "Config/mq_config.xml"), File.ReadAllText(Path.Combine(bin, "Config/mq_config.xml"))
+                .Replace(">9000<", ">9006<").Replace(">2<", ">60<").Replace(">100<", ">200<"));
+
+            using (RunningProgram mmq = new RunningProgram(Path.Combine(bin, "MMQ.exe"), "", "Data GW Started", folder))
+            {
+                StringAssert.Contains("(分钟)：60", mmq.Output);
+                StringAssert.Contains("重试次数：200", mmq.Output);
+            }
         }
 
         [Test]

@@ -7,18 +7,19 @@ using NUnit.Framework;
 namespace DORTATOR.Tests
 {
     /// <summary>
-    /// A program started from the output folder, as the README starts it; "q" on its input ends it.
+    /// A program started from the output folder, as the README starts it, or from another folder
+    /// with its own Config/; "q" on its input ends it.
     /// </summary>
     public class RunningProgram : IDisposable
     {
         private readonly Process _process;
         private readonly StringBuilder _output = new StringBuilder();
 
-        public RunningProgram(string file, string args, string readyText)
+        public RunningProgram(string file, string args, string readyText, string folder = null)
         {
             bool mono = file.EndsWith(".exe") && Type.GetType("Mono.Runtime") != null;
             ProcessStartInfo psi = new ProcessStartInfo(mono ? "mono" : file, mono ? file + " " + args : args);
-            psi.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            psi.WorkingDirectory = folder ?? AppDomain.CurrentDomain.BaseDirectory;
             psi.UseShellExecute = false;
             psi.RedirectStandardInput = true;
             psi.RedirectStandardOutput = true;

@@ -176,10 +176,13 @@ namespace DORTATOR.Tests
         }
 
         [STAThread]
-        public static int Main()
+        public static int Main(string[] args)
         {
-            checkPluginService();
-            Console.WriteLine("plug-in checks passed");
+            if (args.Length > 0)
+                UtilityTests.closeSocketServerWithAClient();
+            else
+                checkPluginService();
+            Console.WriteLine((args.Length > 0 ? "socket" : "plug-in") + " checks passed");
             return 0;
         }
 

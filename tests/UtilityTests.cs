@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using DORTATOR.Demo.Components;
@@ -9,7 +10,7 @@ using TimeMgr.Data;
 namespace DORTATOR.Tests
 {
     /// <summary>
-    /// Zipper, the data and config transforms, Tool and the socket channel.
+    /// Zipper, the data and config transforms, Tool and the socket channel (ports 9110-9113).
     /// </summary>
     [TestFixture]
     public class UtilityTests
@@ -110,6 +111,72 @@ namespace DORTATOR.Tests
             server.sendMsgToClient("pong</DATA>", 1);
             Wait.Until(() => atClient != null, 5);
             Assert.AreEqual("pong</DATA>", atClient);
+        }
+
+        [Test]
+        public void SocketServerGetsTextSplitAcrossReadsAndBothMessagesOfOneRead()
+        {
+            List<string> received = new List<string>();
+            SocketServer server = new SocketServer(9111);
+            server.OnReceived += (text, index) => received.Add(text);
+            SocketClient client = new SocketClient("localhost", 9111, 5);
+            // 1022 bytes put the first Chinese character across the end of the first 1024-byte read.
+            string first = new string('x', 1022) + "中文消息</DATA>";
+            client.sendMsg(first + "second</DATA>");
+
+            Assert.IsTrue(Wait.Until(() => received.Count == 2, 5), received.Count + " message(s)");
+            Assert.AreEqual(first, received[0]);
+            Assert.AreEqual("second</DATA>", received[1]);
+            client.close();
+            server.close();
+        }
+
+        [Test]
+        public void SocketClosesAreReportedOnceAndSendsToGoneClientsAreDropped()
+        {
+            List<string> connected = new List<string>(), serverLost = new List<string>(), clientLost = new List<string>();
+            SocketServer server = new SocketServer(9112);
+            server.OnConnected += text => connected.Add(text);
+            server.OnDisconnect += text => serverLost.Add(text);
+            server.sendMsg("nobody yet</DATA>");
+
+            SocketClient first = new SocketClient("localhost", 9112, 60);
+            Assert.IsTrue(Wait.Until(() => server.Opened, 5));
+            first.close();
+            Assert.IsTrue(Wait.Until(() => serverLost.Count == 1, 5), "the server missed the close");
+            Assert.IsFalse(Wait.Until(() => connected.Count > 1, 1), "the closed client connected again");
+            Assert.IsFalse(server.Opened);
+            server.sendMsgToClient("gone</DATA>", 1);
+            server.sendMsg("gone</DATA>");
+
+            SocketClient second = new SocketClient("localhost", 9112, 60);
+            second.OnDisconnect += text => clientLost.Add(text);
+            Assert.IsTrue(Wait.Until(() => connected.Count == 2, 5));
+            server.close();
+            Assert.IsTrue(Wait.Until(() => clientLost.Count > 0, 5), "the client missed the close");
+            second.close();
+        }
+
+        /// <summary>
+        /// The test host swallows exceptions of pool threads, so the close runs in Tests.exe started
+        /// from the output folder, which such an exception ends.
+        /// </summary>
+        [Test]
+        public void SocketServerClosesWithoutEndingItsProgram()
+        {
+            using (RunningProgram program = new RunningProgram("Tests.exe", "socket", "socket checks passed"))
+            {
+            }
+        }
+
+        public static void closeSocketServerWithAClient()
+        {
+            SocketServer server = new SocketServer(9113);
+            SocketClient client = new SocketClient("localhost", 9113, 60);
+            Assert.IsTrue(Wait.Until(() => server.Opened, 5));
+            server.close();
+            Thread.Sleep(500);
+            client.close();
         }
     }
 }

@@ -63,9 +63,9 @@ namespace DORTATOR
             if (d != null)
             {
                 log.INFO("结果：" + ServiceName + "-->" + new ParametersHelper(d.ResponseArgs).ToString());
-                if (d.OutputData != null)
+                if (d.OutputData != null && d.OutputData.Tables.Count > 0)
                 {
-                    // Only the first table is counted, so OutputData needs at least one table.
+                    // Only the first table is counted.
                     records = d.OutputData.Tables[0].Rows.Count;
                     log.DEBUG("Return records:" + records);
                 }
@@ -76,7 +76,7 @@ namespace DORTATOR
         public DTO handle(string ServiceName, DTO InputData)
         {
             log.INFO("收到服务请求：" + ServiceName + "-->" + new ParametersHelper(InputData.RequestArgs).ToString());
-            if (InputData.InputData != null)
+            if (InputData.InputData != null && InputData.InputData.Tables.Count > 0)
                 log.DEBUG("Records：" + InputData.InputData.Tables[0].Rows.Count);
             long StartTime = Environment.TickCount;
             var rs = run(ServiceName, InputData);

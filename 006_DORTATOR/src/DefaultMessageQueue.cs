@@ -43,8 +43,8 @@ namespace DORTATOR
 
         public DefaultMessageQueue(int port,int minute,int retry) {
             PORT = port;
-            CHECK_MIN = minute % 60;
-            MQ_MaxTryNum = retry > 20 ? retry%200 : 20;
+            CHECK_MIN = (minute - 1) % 60 + 1;
+            MQ_MaxTryNum = retry > 20 ? (retry - 1) % 200 + 1 : 20;
             init();
         }
         #endregion
@@ -157,9 +157,12 @@ namespace DORTATOR
        
         private Queue getQueue(string catalog)
         {
-            if (!_catalogs.Contains(catalog))
+            lock (_catalogs.SyncRoot)
             {
-                _catalogs.Add(catalog, Queue.Synchronized(new System.Collections.Queue()));
+                if (!_catalogs.Contains(catalog))
+                {
+                    _catalogs.Add(catalog, Queue.Synchronized(new System.Collections.Queue()));
+                }
             }
             return _catalogs[catalog] as Queue;
         }
@@ -222,16 +225,20 @@ namespace DORTATOR
         public string[] deleteOldData(string QueueName, DateTime dt)
         {
             Queue queue = getQueue(QueueName);
-            int qcount = queue.Count;
             ArrayList list = new ArrayList();
-            for (int i = 0; i < qcount; i++) { 
-                DTO dto=queue.Dequeue() as DTO;
-                if (dto.RequestTime > dt) {
-                    queue.Enqueue(dto);
+            //清理期间其他线程不能存取该队列
+            lock (queue.SyncRoot)
+            {
+                int qcount = queue.Count;
+                for (int i = 0; i < qcount; i++) { 
+                    DTO dto=queue.Dequeue() as DTO;
+                    if (dto.RequestTime > dt) {
+                        queue.Enqueue(dto);
+                    }
+                    else {
+                        list.Add(dto);
+                    }                
                 }
-                else {
-                    list.Add(dto);
-                }                
             }
             string[] result= showDeletedData( list);
             //清空list

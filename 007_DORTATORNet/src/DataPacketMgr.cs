@@ -12,6 +12,8 @@ namespace DORTATOR.Net
         private Socket m_currentSocket;
         private int m_clientNumber;
         private StringBuilder sb ;
+        // Keeps the bytes of a character split across two reads until its rest arrives.
+        private Decoder decoder = Encoding.UTF8.GetDecoder();
 
         public DataPacketMgr(Socket socket) {
             m_currentSocket = socket;
@@ -76,7 +78,8 @@ namespace DORTATOR.Net
 
             int pos = 0;
 
-            string xx = GetString(dataBuffer, iRx);
+            char[] chars = new char[decoder.GetCharCount(dataBuffer, 0, iRx)];
+            string xx = new string(chars, 0, decoder.GetChars(dataBuffer, 0, iRx, chars, 0));
 
 
             sb.Append(xx);

@@ -91,10 +91,12 @@ namespace DORTATOR.Net
 
 
                 int iRx = packet.CurrentSocket.EndReceive(asyn);
+                //收到0字节:服务器关闭了连接
+                if (iRx == 0) throw new SocketException(10054);
                 string s = packet.getData(iRx);
                 try
                 {
-                    if (OnReceived != null && s!=string.Empty ) OnReceived(s, 0);
+                    while (OnReceived != null && s!=string.Empty ) { OnReceived(s, 0); s = packet.getData(0); }
                 }
                 catch (Exception ex) { Console.WriteLine(ex.Message); }
 
@@ -103,8 +105,9 @@ namespace DORTATOR.Net
             }
             catch
             { 
-            
-                retry();    
+                //close()关闭的或重连时换下的socket不再重连
+                if (((DataPacketMgr)asyn.AsyncState).CurrentSocket == m_clientSocket)
+                    retry();    
             }
             
           
@@ -134,7 +137,9 @@ namespace DORTATOR.Net
         #region IMonitorChannel 成员
         public virtual void open()
         {
+            Socket oldSocket = m_clientSocket;
             m_clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            if (oldSocket != null) oldSocket.Close();
             IPAddress ipAddress = IPAddress.Parse(GetIP());
             IPEndPoint ipEndpoint = new IPEndPoint(ipAddress, m_port);
             
@@ -159,8 +164,9 @@ namespace DORTATOR.Net
 
             if (m_clientSocket != null)
             {
-                m_clientSocket.Close();
+                Socket socket = m_clientSocket;
                 m_clientSocket = null;
+                socket.Close();
                 
 
             } 

@@ -32,7 +32,7 @@ namespace DORTATOR.Net
         public  bool Opened
         {
             get {
-                bool b = m_clientCount>0;
+                bool b = m_DataPackets.Count>0;
                 return b;
             }
         }
@@ -54,7 +54,7 @@ namespace DORTATOR.Net
         {
             if (flag == true) return;
 
-            m_DataPackets=new Hashtable();
+            m_DataPackets=Hashtable.Synchronized(new Hashtable());
             m_mainSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             IPEndPoint ipLocal = new IPEndPoint(IPAddress.Any, m_port);
             
@@ -69,7 +69,9 @@ namespace DORTATOR.Net
 
         private void OnClientConnect(IAsyncResult asyn)    //自己写的监听客户端连接的回调函数
         {
-            Socket workerSocket = m_mainSocket.EndAccept(asyn);
+            Socket workerSocket;
+            try { workerSocket = m_mainSocket.EndAccept(asyn); }
+            catch (ObjectDisposedException) { return; } //close()关闭了监听socket
             
             Interlocked.Increment(ref m_clientCount);
            
@@ -100,17 +102,21 @@ namespace DORTATOR.Net
             try
             {
                int iRx = packet.CurrentSocket.EndReceive(asyn);
+               //收到0字节:客户端关闭了连接
+               if (iRx == 0) throw new SocketException(10054);
                 
                string s = packet.getData(iRx);
                
 
-                if (s != string.Empty && OnReceived!=null)
+                while (s != string.Empty && OnReceived!=null)
                 {
                     OnReceived(s, packet.ClientNumber);
+                    s = packet.getData(0);
                 }
 
                 WaitForData(packet.CurrentSocket, packet.ClientNumber);
             }
+            catch (ObjectDisposedException) { } //close()关闭了客户端socket
             catch (SocketException se) {
                 if (se.ErrorCode == 10054)
                 {
@@ -118,6 +124,7 @@ namespace DORTATOR.Net
                     msg.Append("第" + packet.ClientNumber + "号客户端断开了!\r\n");
                     msg.Append("client IP:" + packet.CurrentSocket.RemoteEndPoint.ToString() + "\r\n");
                     m_workerSocketList[packet.ClientNumber-1] = null;
+                    packet.CurrentSocket.Close();
                     
                     m_DataPackets.Remove(packet.ClientNumber);
                     if (OnDisconnect != null) { OnDisconnect(msg.ToString()); }
@@ -169,15 +176,16 @@ namespace DORTATOR.Net
             
             byte[] b = DataPacketMgr.GetBytes(DataPacketMgr.ToBase64String(msg));
             Socket socket = (Socket)m_workerSocketList[clientNumber-1];
-            socket.Send(b);
+            if (socket != null) socket.Send(b);
         }
 
         public void sendMsg(string msg)
         {
             
+            if (m_workerSocketList.Count < 1) return;
             byte[] b = DataPacketMgr.GetBytes(DataPacketMgr.ToBase64String(msg));
             Socket socket = (Socket)m_workerSocketList[0];
-            socket.Send(b);
+            if (socket != null) socket.Send(b);
         }
 
         public void sendMsgToAll(string msg)

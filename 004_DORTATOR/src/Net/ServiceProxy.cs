@@ -98,9 +98,9 @@ namespace DORTATOR.Net
             if (OutputData != null)//打印结果
             {
                 log.INFO("结果：" + ServiceName + "-->" + new ParametersHelper(OutputData.ResponseArgs).ToString());
-                if (OutputData.OutputData != null)
+                if (OutputData.OutputData != null && OutputData.OutputData.Tables.Count > 0)
                 {
-                    // Only the first table is counted; this throws if OutputData holds no tables.
+                    // Only the first table is counted.
                     resultCount = OutputData.OutputData.Tables[0].Rows.Count;
                     log.DEBUG("Return records:" + resultCount);
                 }
@@ -119,7 +119,7 @@ namespace DORTATOR.Net
         public DTO handle(string ServiceName, DTO InputData)
         {
             log.INFO("收到服务请求：" + ServiceName + "-->" + new ParametersHelper(InputData.RequestArgs).ToString());
-            if (InputData.InputData != null)
+            if (InputData.InputData != null && InputData.InputData.Tables.Count > 0)
             {
                 log.DEBUG("Records：" + InputData.InputData.Tables[0].Rows.Count);
             }
