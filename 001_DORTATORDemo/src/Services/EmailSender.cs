@@ -128,9 +128,13 @@ namespace DORTATOR.Demo.Services
         {
             getRequest();
 
-            // Count can go stale between threads; Dequeue on an empty Queue throws.
-            if (_queue.Count < 1) return;
-            DTO data = (DTO)_queue.Dequeue();
+            // Count and Dequeue under one lock: the timer and a notification can run this at once.
+            DTO data;
+            lock (_queue.SyncRoot)
+            {
+                if (_queue.Count < 1) return;
+                data = (DTO)_queue.Dequeue();
+            }
             ParametersHelper ph = new ParametersHelper(data.RequestArgs);
             SimpleContainer.SysLogger.DEBUG(ph.ToString());
             if (send(ph))

@@ -41,15 +41,17 @@ namespace DORTATOR.Services
 		public virtual void Start()
 		{
 			// Repeated Start calls are ignored so the timer is enabled and the start message
-			// logged only once.
+			// logged only once until Stop.
 			if (_Started)
 			{
 				return;
 			}
             Logger.INFO(ServiceName + " Started");
-            // 开启定时器
+            // 开启定时器,Stop后重新订阅事件
             _timer.Enabled = true;
+            attach(new BroadCastEventHandler(handle));
 			_Started = true;
+			_Stopped = false;
 		}
 
 		/// <summary>
@@ -62,6 +64,7 @@ namespace DORTATOR.Services
 			_Stopped = true;
             _timer.Enabled = false;
 			detach();
+			_Started = false;
 			
             Logger.INFO(ServiceName + " Stoped");
 		}

@@ -35,6 +35,7 @@ namespace DORTATOR.Services
 			try
 			{
 				_mq.OnBroadCast-=new BroadCastEventHandler(wrapper.BroadCasting);		
+				wrapper=null;
 				Logger.DEBUG(_serviceName+"取消了订阅！");
 			}
 			catch
@@ -143,7 +144,7 @@ namespace DORTATOR.Services
             }				
         }		
 
-        private void handle(NotifyArgs arg)
+        protected void handle(NotifyArgs arg)
         {
             if(arg.RequestServiceName!=ServiceName)
                 return;

@@ -138,6 +138,9 @@ namespace DORTATOR.Utility
 			if(str[0]=='+' || str[0]=='-')
 				return IsNumeric(str.Substring(1,str.Length-1));
 
+			if(str.Split('.').Length>2)
+				return false;
+
 			foreach(string s in str.Split('.'))
 			{
 				if(IsPureNumeric(s)==false)
@@ -158,7 +161,9 @@ namespace DORTATOR.Utility
 		{
 			try
 			{
-				return myType.GetProperty(propName);
+				PropertyInfo pInfo = myType.GetProperty(propName);
+				if(pInfo==null) throw new MissingMemberException(myType.Name,propName);
+				return pInfo;
 			}
 			catch(Exception e)
 			{
