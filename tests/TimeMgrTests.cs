@@ -51,6 +51,9 @@ namespace DORTATOR.Tests
             DataTable t = facade.getAllData();
             int count = t.Rows.Count;
             addRow(t, "new task", "项目2", MasterCode.STATUS_NEW, new DateTime(2031, 1, 1));
+            DataRow blank = addRow(t, "no id or hours", "项目2", MasterCode.STATUS_NEW, new DateTime(2031, 1, 1));
+            blank["ID"] = DBNull.Value;
+            blank["SpendHours"] = DBNull.Value;
             int changedId = (int)t.Rows[0]["ID"];
             t.Rows[0]["Remark"] = "changed";
             int deletedId = (int)t.Rows[1]["ID"];
@@ -58,10 +61,11 @@ namespace DORTATOR.Tests
             facade.saveData(t);
 
             ToDoList saved = reload();
-            Assert.AreEqual(count, saved.Count);
+            Assert.AreEqual(count + 1, saved.Count);
             Assert.AreEqual("changed", saved[changedId].Remark);
             Assert.IsNull(saved[deletedId]);
             Assert.IsTrue(Array.Exists(saved.Items, item => item.Remark == "new task" && item.Id > 0));
+            Assert.IsTrue(Array.Exists(saved.Items, item => item.Remark == "no id or hours" && item.Id > 0 && item.SpendHours == 0));
         }
 
         [Test]
@@ -137,6 +141,30 @@ namespace DORTATOR.Tests
                 Color c = bmp.GetPixel(50, 53);
                 Assert.IsTrue(c.R > 200 && c.G > 200 && c.B < 120, c.ToString());
             }
+
+            // A new view gets its cards without a resize, and a click on a scrolled panel hits the
+            // card drawn under it.
+            DataView two = new ToDoList().getData(new ToDoItem[] { new ToDoItem("a"), new ToDoItem("b") }).DefaultView;
+            cards.setDataSource(two);
+            cards.ClickAt(150, 10);
+            Assert.AreEqual(two[1].Row, cards.CurRowView.Row);
+            cards.setDataSource(view);
+            using (Form form = new Form())
+            {
+                form.ClientSize = new Size(304, 100);
+                form.Controls.Add(cards);
+                form.Show();
+                cards.AutoScrollPosition = new Point(0, 70);
+                Assert.AreEqual(-70, cards.AutoScrollPosition.Y);
+                cards.ClickAt(50, 10);
+                Assert.AreEqual(view[3].Row, cards.CurRowView.Row);
+                using (Bitmap bmp = new Bitmap(304, 100))
+                {
+                    // The second row, drawn at the top, has no third card.
+                    cards.PaintOn(Graphics.FromImage(bmp));
+                    Assert.AreEqual(0, bmp.GetPixel(250, 53).ToArgb());
+                }
+            }
         }
 
         [Test]
@@ -148,6 +176,15 @@ namespace DORTATOR.Tests
                 Assert.AreEqual(Const.Colors[0].ToArgb(), bmp.GetPixel(150, 45).ToArgb());
                 Assert.AreEqual(Const.Colors[1].ToArgb(), bmp.GetPixel(60, 170).ToArgb());
             }
+        }
+
+        [Test]
+        public void ValuesHandleScalesAValueIntoEitherRange()
+        {
+            ValuesHandle vh = new ValuesHandle(new float[] { 0, 10 });
+            Assert.AreEqual(50, vh.getCoordinate(5, 100, 0));
+            Assert.AreEqual(50, vh.getCoordinate(5, 0, 100));
+            Assert.AreEqual(20, new ValuesHandle(new float[] { 3, 3 }).getCoordinate(3, 20, 80));
         }
 
         private class RecordingForm : IMainForm
@@ -187,6 +224,23 @@ namespace DORTATOR.Tests
         }
 
         private static void checkPluginService()
+        {
+            // Dlls without the class, which the search passes over in whatever order they are listed.
+            string[] others = { "Other1.dll", "Other2.dll", "Other3.dll", "Other4.dll" };
+            foreach (string other in others)
+                File.Copy(Path.Combine(Application.StartupPath, "DORTATORUIP.dll"), Path.Combine(Application.StartupPath, "Plugins", other), true);
+            try
+            {
+                checkPluginServiceAmongOtherDlls();
+            }
+            finally
+            {
+                foreach (string other in others)
+                    File.Delete(Path.Combine(Application.StartupPath, "Plugins", other));
+            }
+        }
+
+        private static void checkPluginServiceAmongOtherDlls()
         {
             PluginService service = new PluginService();
             Assert.Throws<NullReferenceException>(() => service.CurUserPrivilege("cmd"));

@@ -96,21 +96,24 @@ namespace DORTATOR.UIP
 			//动态加载dll插件
 			string[] files=Directory.GetFiles(Application.StartupPath+"/Plugins");
 			FileInfo file;
+			Exception notFound=null;
 			foreach (string strFile in files)
 			{
 				file=new FileInfo(strFile);
-				// Equals is case-sensitive, so a file ending in ".DLL" is never tried.
-				if (file.Extension.Equals(".dll"))
+				// ".DLL" counts as well as ".dll".
+				if (file.Extension.Equals(".dll", StringComparison.OrdinalIgnoreCase))
 				{//动态加载插件后，得到一个IPlugin类型的插件对象！
-					// AddPlugin throws when a dll lacks the class, so the first non-matching dll
-					// ends the search with an exception rather than moving on to the next file.
-					plugin=AddPlugin(clsName, strFile);
+					// AddPlugin throws when a dll lacks the class; the search goes on with the next
+					// file, and the last such error is thrown when no dll holds the class.
+					try { plugin=AddPlugin(clsName, strFile); }
+					catch (Exception e) { notFound=e; continue; }
 					if (plugin!=null) 
 					{
 						break;//已找到对应插件的dll，就退出
 					}
 				}
 			}
+			if (plugin==null && notFound!=null) throw notFound;
 			// This is null only when the folder holds no dll at all.
 			return plugin;
 		}
@@ -143,10 +146,10 @@ namespace DORTATOR.UIP
                 plugin.Host = this;
                 plugin.Initialize();//初始化插件
                 colAvailablePlugins.Add(plugin);//添加到插件集合
-            } catch {
+            } catch (Exception e) {
                 // Every failure, including a failed cast or an exception from Initialize, is
-                // reported as a missing class, and the inner exception is dropped.
-                throw new Exception(assemblyName + "中不存在" + clsName + "(请查看请依赖的dll是否存在)");
+                // reported as a missing class, with the original as the inner exception.
+                throw new Exception(assemblyName + "中不存在" + clsName + "(请查看请依赖的dll是否存在)", e);
             }
 			return plugin;
 		}

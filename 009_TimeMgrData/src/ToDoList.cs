@@ -108,8 +108,8 @@ namespace TimeMgr.Data
 		}
 		private void toItem(DataRow dr,ToDoItem item)
 		{
-			int i=(int)dr[0];
-			// Zero or less keeps the fresh Id from the constructor, so new rows get a new key.
+			int i=dr[0] is DBNull?0:(int)dr[0];
+			// Empty, zero or less keeps the fresh Id from the constructor, so new rows get a new key.
 			if(i>0)
 			item.Id=(int)dr[0];
 			item.Remark=(string)dr[1];
@@ -119,7 +119,7 @@ namespace TimeMgr.Data
 			// Set before SpendHours but after Status, so a past deadline overrides the edited
 			// status.
 			item.OverTime=(DateTime)dr[5];
-			item.SpendHours=(byte)dr[6];
+			item.SpendHours=dr[6] is DBNull?(byte)0:(byte)dr[6];
 		}
 		public DataTable getData(ToDoItem[] items)
 		{

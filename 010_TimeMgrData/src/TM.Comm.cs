@@ -32,7 +32,8 @@ namespace TimeMgr.Data
 				{
 					lock(typeof(MasterCode))
 					{
-						_instance=new MasterCode();
+						if(_instance==null)
+							_instance=new MasterCode();
 					}
 				}
 				return _instance;

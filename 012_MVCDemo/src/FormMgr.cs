@@ -155,9 +155,10 @@ namespace MVCDemo
             }
             set
             {
-                // Only the field is replaced; the view and bindings still point at the table built
-                // in makeData.
+                // The list panel gets a view of the new table, as the constructor gives it the first.
                 _data = value;
+                _dv = new DataView(_data);
+                _frm.output.setDataSource(_dv);
             }
         }
 

@@ -41,7 +41,8 @@ namespace TimeMgr.UIC
 
 		private float calculatePercent(float val)
 		{
-			if(val<_min)
+			// Equal values (_max == _min) also end here, with no division by zero.
+			if(val<=_min)
 				return 0;
 			else if(val>_max)
 				return 1;
@@ -50,9 +51,9 @@ namespace TimeMgr.UIC
 		}
 		public int getCoordinate(float val,int start,int end)
 		{
-			// Returns start whenever start <= end; only a descending range interpolates. For
-			// example, start 100 and end 0 with p 0.5 give 50.
-			if(start<=end)
+			// Either direction interpolates: start 100 and end 0, or start 0 and end 100, with p 0.5
+			// give 50.
+			if(start==end)
 				return start;
 			else
 			{

@@ -72,10 +72,10 @@ namespace TimeMgr.UIC
         #region Properties
 
         /// <summary>
-        /// Setting rows selects the first one. An empty or null view clears the selection and does
-        /// not trigger a repaint.
+        /// Setting rows selects the first one and lays out their cards. An empty or null view clears
+        /// the selection and does not trigger a repaint.
         /// </summary>
-        public DataView DataSource { set { _dataSource = value; if (value != null && value.Count > 0) { _curRow = _dataSource[0]; Invalidate(); } else _curRow = null; } get { return _dataSource; } }
+        public DataView DataSource { set { _dataSource = value; if (value != null && value.Count > 0) { _curRow = _dataSource[0]; makeRectangleMap(); } else _curRow = null; } get { return _dataSource; } }
         public DataRowView CurRowView { get { return _curRow; } }
         public RectangleF CurRect { get { return _curRect; } }
         public int NodeHeight { set { _ctlHeight = value; } get { return _ctlHeight; } }
@@ -159,6 +159,8 @@ namespace TimeMgr.UIC
 
         protected virtual void paintNode(object sender, PaintEventArgs e)
         {
+            // Cards are laid out unscrolled; AutoScrollPosition is negative once scrolled.
+            e.Graphics.TranslateTransform(AutoScrollPosition.X, AutoScrollPosition.Y);
             foreach (RectangleF key in _map.Keys)
             {
                 DataRowView row = _map[key] as DataRowView;
@@ -209,7 +211,7 @@ namespace TimeMgr.UIC
 
         private void NodesPainter_MouseUp(object sender, MouseEventArgs e)
         {
-            DataRowView row = getRowViewByLocation(e.X, e.Y);
+            DataRowView row = getRowViewByLocation(e.X - AutoScrollPosition.X, e.Y - AutoScrollPosition.Y);
             // Clicks outside every card keep the current selection.
             if (row != null)
             {

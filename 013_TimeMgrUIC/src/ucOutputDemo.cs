@@ -121,8 +121,8 @@ namespace TimeMgr.UIC
 
         private void ViewMgr_CurrentChanged(object sender, EventArgs e)
         {
-            // The current row is sent as DataSource; it is null when Current is not a DataRowView.
-            DataRowView drv=ViewMgr.Current as DataRowView;
+            // The current row is sent as DataSource; it is null when the view has no current row.
+            DataRowView drv=ViewMgr.Position < 0 ? null : ViewMgr.Current as DataRowView;
             if (Notify != null)
             {
                 ParametersHelper paras = new ParametersHelper();
