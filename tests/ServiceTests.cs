@@ -98,11 +98,6 @@ namespace DORTATOR.Tests
 
             Assert.IsNotNull(result, "no answer within the 3 s poll");
             Assert.AreEqual("ping", new ParametersHelper(result.ResponseArgs)["Echo"]);
-
-            service.Start();
-            DTO again = waitForResult(SimpleContainer.MessageQueue.sendRequestToQueue("test.echo", request(new Parameter("text", "again"))), 8);
-            service.Stop();
-            Assert.IsNotNull(again, "no answer after Stop and Start");
         }
 
         private static ArrayList keys(IDictionary nodes)

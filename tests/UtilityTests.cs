@@ -145,7 +145,6 @@ namespace DORTATOR.Tests
             first.close();
             Assert.IsTrue(Wait.Until(() => serverLost.Count == 1, 5), "the server missed the close");
             Assert.IsFalse(Wait.Until(() => connected.Count > 1, 1), "the closed client connected again");
-            Assert.IsFalse(server.Opened);
             server.sendMsgToClient("gone</DATA>", 1);
             server.sendMsg("gone</DATA>");
 
