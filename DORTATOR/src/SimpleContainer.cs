@@ -178,7 +178,7 @@ namespace DORTATOR
                 ComponentModel cm = (ComponentModel)item;
                 ComponentNodeInfo node_info = new ComponentNodeInfo();
                 node_info.Key = cm.Name;
-                node_info.Sevice = GetPossibleNullName(cm.Services.FirstOrDefault());
+                node_info.Service = GetPossibleNullName(cm.Services.FirstOrDefault());
                 node_info.Implementation = GetPossibleNullName(cm.Implementation);
                 // Entries are keyed by the ComponentModel itself, not by name, so callers look up
                 // the node info through the model.
@@ -222,7 +222,7 @@ namespace DORTATOR
                 ComponentModel model = (ComponentModel)item;
                 ComponentNodeInfo node_info = new ComponentNodeInfo();
                 node_info.Key = model.Name;
-                node_info.Sevice = GetPossibleNullName(model.Services.FirstOrDefault());
+                node_info.Service = GetPossibleNullName(model.Services.FirstOrDefault());
                 node_info.Implementation = GetPossibleNullName(model.Implementation);
                 items[model] = node_info;
             }

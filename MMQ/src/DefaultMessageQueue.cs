@@ -179,13 +179,13 @@ namespace DORTATOR
             {
                 Random rd = new Random();
                 BroadCastEventHandler handler = null;
-                Delegate[] invokArray = OnBroadCast.GetInvocationList();
-                int start=rd.Next(invokArray.Length);
-                for (int i = 0; i < invokArray.Length; i++)
+                Delegate[] invokeArray = OnBroadCast.GetInvocationList();
+                int start=rd.Next(invokeArray.Length);
+                for (int i = 0; i < invokeArray.Length; i++)
                 {
                     try
                     {
-                        Delegate d=invokArray[(i+start)%invokArray.Length];
+                        Delegate d=invokeArray[(i+start)%invokeArray.Length];
                         handler = (BroadCastEventHandler)d;                       
                         handler(info);
                     }

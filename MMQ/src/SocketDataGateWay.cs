@@ -35,8 +35,8 @@ namespace DORTATOR
             _dt = new DefaultDataTransform();
             _srv = new SocketServer(PORT);
             _srv.OnReceived += new DataReceivedCallback(srv_OnReceived);
-            _srv.OnConnected += new StateChangedCallback(_srv_OnDisconnect);
-            _srv.OnDisconnect += new StateChangedCallback(_srv_OnDisconnect);
+            _srv.OnConnected += new StateChangedCallback(_srv_OnStateChanged);
+            _srv.OnDisconnect += new StateChangedCallback(_srv_OnStateChanged);
             log.INFO("Data GW Started (Socket Port):" + PORT);
         }
         #endregion
@@ -75,7 +75,7 @@ namespace DORTATOR
             }
         }
 
-        void _srv_OnDisconnect(String text)
+        void _srv_OnStateChanged(String text)
         {
             log.INFO(text);
         }

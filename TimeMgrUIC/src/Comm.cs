@@ -20,17 +20,17 @@ namespace TimeMgr.UIC
                 tb.DataBindings.Clear();
             tb.DataBindings.Add("Text", dv, fieldName);
         }
-        public static void bindSelectedValue(Control pk, object dv, string filed)
+        public static void bindSelectedValue(Control pk, object dv, string fieldName)
         {
             if (pk.DataBindings.Count > 0)
                 pk.DataBindings.Clear();
-            pk.DataBindings.Add("SelectedValue", dv, filed);
+            pk.DataBindings.Add("SelectedValue", dv, fieldName);
         }
-        public static void bindValue(Control pk, object dv, string filed)
+        public static void bindValue(Control pk, object dv, string fieldName)
         {
             if (pk.DataBindings.Count > 0)
                 pk.DataBindings.Clear();
-            pk.DataBindings.Add("Value", dv, filed);
+            pk.DataBindings.Add("Value", dv, fieldName);
         }
 
 	}

@@ -5,7 +5,7 @@ namespace DORTATOR.Interface
 	/// <summary>
 	/// 广播事件类型
 	/// </summary>
-    public delegate void BroadCastEventHandler(NotifyArgs agencyName);
+    public delegate void BroadCastEventHandler(NotifyArgs notify);
 
 	/// <summary>
 	/// 配置改变检测器

@@ -79,10 +79,10 @@ namespace DORTATOR.Net
             int pos = 0;
 
             char[] chars = new char[decoder.GetCharCount(dataBuffer, 0, iRx)];
-            string xx = new string(chars, 0, decoder.GetChars(dataBuffer, 0, iRx, chars, 0));
+            string received = new string(chars, 0, decoder.GetChars(dataBuffer, 0, iRx, chars, 0));
 
 
-            sb.Append(xx);
+            sb.Append(received);
             s = FromBase64String(sb.ToString());
             
             

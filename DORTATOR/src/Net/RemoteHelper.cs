@@ -46,13 +46,13 @@ namespace DORTATOR.Net
         public string MQ_URL
         {
             get {
-                string protocal = MQ_Parameters["MQ_Protocol"].ToString();
+                string protocol = MQ_Parameters["MQ_Protocol"].ToString();
                                  
-                protocal = protocal.ToLower();
-                if (protocal.IndexOf("://") < 0) protocal += "://";
+                protocol = protocol.ToLower();
+                if (protocol.IndexOf("://") < 0) protocol += "://";
                 
 
-                string url = protocal + MQ_Parameters["MQ_Server"].ToString()+":"; 
+                string url = protocol + MQ_Parameters["MQ_Server"].ToString()+":"; 
                 
                 url = url + MQ_Parameters["MQ_Server_Port"].ToString() + "/MQ_Helper";
  

@@ -126,9 +126,9 @@ namespace DORTATOR.Net
 
             // TickCount is an int in milliseconds that wraps around, so the span can come out
             // wrong if a wrap falls inside the call.
-            long satrtTime = Environment.TickCount;
+            long startTime = Environment.TickCount;
             DTO OutputData = run(ServiceName, InputData);
-            long spanTime = Environment.TickCount - satrtTime;
+            long spanTime = Environment.TickCount - startTime;
             log.INFO("处理时间：(" + spanTime + ")ms ");
             return OutputData;
         }

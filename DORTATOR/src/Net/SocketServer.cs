@@ -28,7 +28,7 @@ namespace DORTATOR.Net
             m_port = 8000;
             open();
         }
-        private bool flag = false;
+        private bool m_listening = false;
         public  bool Opened
         {
             get {
@@ -52,7 +52,7 @@ namespace DORTATOR.Net
 
         public void open()
         {
-            if (flag == true) return;
+            if (m_listening == true) return;
 
             m_DataPackets=Hashtable.Synchronized(new Hashtable());
             m_mainSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -64,7 +64,7 @@ namespace DORTATOR.Net
             m_mainSocket.Bind(ipLocal);
             m_mainSocket.Listen(MAX_QUEUE_NUM); 
             m_mainSocket.BeginAccept(new AsyncCallback(this.OnClientConnect), null);
-            flag = true;
+            m_listening = true;
         }
 
         private void OnClientConnect(IAsyncResult asyn)    //自己写的监听客户端连接的回调函数
@@ -77,8 +77,8 @@ namespace DORTATOR.Net
            
             m_workerSocketList.Add(workerSocket);
             
-            DataPacketMgr DataPacket = new DataPacketMgr(workerSocket, m_clientCount);
-            m_DataPackets.Add(m_clientCount, DataPacket);
+            DataPacketMgr dataPacket = new DataPacketMgr(workerSocket, m_clientCount);
+            m_DataPackets.Add(m_clientCount, dataPacket);
 
             if (OnConnected != null)
             {
@@ -89,9 +89,9 @@ namespace DORTATOR.Net
         }
         private void WaitForData(System.Net.Sockets.Socket soc, int clientNumber)
         {
-            DataPacketMgr m_DataPacket = (DataPacketMgr)m_DataPackets[clientNumber]; 
+            DataPacketMgr dataPacket = (DataPacketMgr)m_DataPackets[clientNumber]; 
             
-            soc.BeginReceive(m_DataPacket.DataBuffer, 0, m_DataPacket.DataBuffer.Length, SocketFlags.None, pfnWorkerCallBack, m_DataPacket);
+            soc.BeginReceive(dataPacket.DataBuffer, 0, dataPacket.DataBuffer.Length, SocketFlags.None, pfnWorkerCallBack, dataPacket);
             
         }
          

@@ -18,7 +18,7 @@ namespace DORTATOR.Utility
         set { _key = value; }
         get { return _key; }
     } 
-    public string Sevice
+    public string Service
     {
         set { _service = value; }
         get { return _service; }

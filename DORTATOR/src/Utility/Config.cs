@@ -72,13 +72,13 @@ namespace DORTATOR.Utility
 		{
 			Sections=ss;
 		}
-		public ConfigSection this[string SectinName]
+		public ConfigSection this[string SectionName]
 		{
 			get
 			{
 				foreach(ConfigSection cs in Sections)
 				{
-					if(cs.Name==SectinName)
+					if(cs.Name==SectionName)
 						return cs;
 				}
 				return null;
