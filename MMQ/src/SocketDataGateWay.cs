@@ -51,7 +51,7 @@ namespace DORTATOR
             {
                 //得到交易号，获取交易结果
                 string tid = text.Substring(rqindex + 4, endindex - rqindex - 4);
-                DTO dto = _mq.receieveResultFromQueue(tid) as DTO;
+                DTO dto = _mq.receieveResultFromQueue(tid);
                 if (dto != null) {                    
                     string resultText = _dt.toXml(dto);
                     _srv.sendMsgToClient(resultText, curSocketIndex);

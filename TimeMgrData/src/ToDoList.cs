@@ -111,7 +111,7 @@ namespace TimeMgr.Data
 			int i=dr[0] is DBNull?0:(int)dr[0];
 			// Empty, zero or less keeps the fresh Id from the constructor, so new rows get a new key.
 			if(i>0)
-			item.Id=(int)dr[0];
+			item.Id=i;
 			item.Remark=(string)dr[1];
 			item.Project=(string)dr[2];
 			item.Catalog=(string)dr[3];
@@ -172,7 +172,7 @@ namespace TimeMgr.Data
 		public void add(ToDoItem param){
 			if(_ht.Contains(param.Id))
 			{
-				_ht[(int)param.Id]=param;
+				_ht[param.Id]=param;
 			}
 			else
 			{

@@ -144,7 +144,6 @@ namespace TimeMgr.UIC
             if(Notify != null)
             {
                 ParametersHelper paras = new ParametersHelper();
-                string btnName = (sender as Control).Name;
                 // The action is always "Edited", whichever control raised the click.
                 paras.addParameter(new Parameter("ActionName", "Edited"));
                 Notify(paras);	

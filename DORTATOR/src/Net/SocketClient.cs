@@ -53,8 +53,7 @@ namespace DORTATOR.Net
         public virtual bool Opened
         {
             get {
-                bool b=m_clientSocket != null && m_clientSocket.Connected;
-                return b;
+                return m_clientSocket != null && m_clientSocket.Connected;
             }
         }
 
@@ -92,7 +91,7 @@ namespace DORTATOR.Net
 
                 int iRx = packet.CurrentSocket.EndReceive(asyn);
                 //收到0字节:服务器关闭了连接
-                if (iRx == 0) throw new SocketException(10054);
+                if (iRx == 0) throw new SocketException((int)SocketError.ConnectionReset);
                 string s = packet.getData(iRx);
                 try
                 {
@@ -182,7 +181,7 @@ namespace DORTATOR.Net
             {
                 
                 byte[] b = DataPacketMgr.GetBytes(DataPacketMgr.ToBase64String(msg));
-                if (m_clientSocket != null && m_clientSocket != null)
+                if (m_clientSocket != null)
                 {
 
                     m_clientSocket.Send(b);

@@ -32,8 +32,7 @@ namespace DORTATOR.Net
         public  bool Opened
         {
             get {
-                bool b = m_DataPackets.Count>0;
-                return b;
+                return m_DataPackets.Count>0;
             }
         }
         public SocketServer(int port) {
@@ -103,7 +102,7 @@ namespace DORTATOR.Net
             {
                int iRx = packet.CurrentSocket.EndReceive(asyn);
                //收到0字节:客户端关闭了连接
-               if (iRx == 0) throw new SocketException(10054);
+               if (iRx == 0) throw new SocketException((int)SocketError.ConnectionReset);
                 
                string s = packet.getData(iRx);
                
@@ -118,7 +117,7 @@ namespace DORTATOR.Net
             }
             catch (ObjectDisposedException) { } //close()关闭了客户端socket
             catch (SocketException se) {
-                if (se.ErrorCode == 10054)
+                if (se.ErrorCode == (int)SocketError.ConnectionReset)
                 {
                     StringBuilder msg = new StringBuilder();
                     msg.Append("第" + packet.ClientNumber + "号客户端断开了!\r\n");

@@ -107,10 +107,10 @@ namespace DORTATOR.Services
                 Logger.DEBUG("INPUT:"+ph.ToString());
 
                 String s_pvalid=checkParameters(ph);
-                if(checkParameters(ph)!=String.Empty)
+                if(s_pvalid!=String.Empty)
                 {
                     ph=new ParametersHelper();
-                    ph.addParameter(new Parameter("ErrorCode",(int)-1));
+                    ph.addParameter(new Parameter("ErrorCode",-1));
                     ph.addParameter(new Parameter("ErrorMsg","InvalidParameters:"+s_pvalid));
                     sendError(data,ph);	
                     return;
@@ -121,7 +121,7 @@ namespace DORTATOR.Services
                 if(null!=data)
                 {
                     ph = new ParametersHelper(data.ResponseArgs);
-                    ph.addParameter(new Parameter("ErrorCode",(int)0));//表示成功			
+                    ph.addParameter(new Parameter("ErrorCode",0));//表示成功			
 
                     data.setOutputData(ph.Items,data.OutputData);
 

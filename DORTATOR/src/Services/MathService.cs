@@ -83,9 +83,7 @@ namespace DORTATOR.Services
 		/// <returns></returns>
 		public override int getErrorCode(Exception ex)
 		{
-			int errorCode = base.getErrorCode(ex);
-			
-			return errorCode;
+			return base.getErrorCode(ex);
 		}
 
 		/// <summary>
@@ -97,7 +95,6 @@ namespace DORTATOR.Services
 		{
 			// An empty string means every required parameter is present; the first missing one is
 			// reported.
-			string ret = string.Empty;
 			Parameter p = ph.getParameter("F(x,y)");
 			if(null == p) return "没有定义函数！";
 			p = ph.getParameter("x");
@@ -105,7 +102,7 @@ namespace DORTATOR.Services
 			p = ph.getParameter("y");
 			if(null == p) return "没有y！";
 
-			return ret;
+			return string.Empty;
 		}
 	}
 }

@@ -40,7 +40,6 @@ namespace DORTATOR.Utility
 		/// <returns></returns>
 		public virtual string save(object theObj)
 		{
-			XmlSerializer xs=new XmlSerializer(theObj.GetType());
 			String tempFile= Guid.NewGuid().ToString()+".xml";
 			save("TEMP\\"+tempFile,theObj);
 			return tempFile;

@@ -152,9 +152,7 @@ namespace DORTATOR.Utility
 
 		public static string[] getStrings(string source,char[] chars)
 		{
-			string[] strs=new String[0];
-			strs=source.Split(chars);
-			return strs;
+			return source.Split(chars);
 		}
 
 		public static System.Reflection.PropertyInfo getPropertyInfo(Type myType,String propName)

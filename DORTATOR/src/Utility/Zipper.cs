@@ -121,8 +121,7 @@ namespace DORTATOR.Utility
 			zs.Write(inputStream,0,inputStream.Length);
 			zs.Flush();
 			zs.Finish();
-			byte[] toDatabase = ms.ToArray();
-			return toDatabase;
+			return ms.ToArray();
 		}
 
 		//DTO中的东西已经系列化
@@ -142,8 +141,7 @@ namespace DORTATOR.Utility
 			zs.Flush();
 			zs.Finish();
 			
-			byte[] toDatabase = ms.ToArray();
-			return Convert.ToBase64String(toDatabase);
+			return Convert.ToBase64String(ms.ToArray());
 		}
 
 		public string unzipString(string xml)
