@@ -88,7 +88,7 @@ namespace DORTATOR.ORM {
       hibernate.Attributes["id"]="nhibernate";
 
       // Constructing the helper fills the hibernate node; the instance itself is not kept.
-      OrmHelper helper=new OrmHelper(hibernate,"Config/dbs_config.xml");
+      new OrmHelper(hibernate,"Config/dbs_config.xml");
       
       // The configuration must be in the store under "nhibernate" before the NHibernate facility
       // is added, since the facility reads it when it is registered.
@@ -107,9 +107,9 @@ namespace DORTATOR.ORM {
     }
 		public static ISession getSession(IWindsorContainer container,string dbID) {
 			//make the session
-			ISessionFactory _sessionFactory = container.Resolve(dbID,typeof(ISessionFactory)) as ISessionFactory;
+			ISessionFactory sessionFactory = container.Resolve(dbID,typeof(ISessionFactory)) as ISessionFactory;
 			// The caller owns the returned session and must close it.
-			return _sessionFactory.OpenSession();
+			return sessionFactory.OpenSession();
 		}
    #endregion Orm Container Facility
   }
