@@ -10,7 +10,7 @@ using TimeMgr.Data;
 namespace DORTATOR.Tests
 {
     /// <summary>
-    /// Zipper, the data and config transforms, Tool and the socket channel (ports 9110-9113).
+    /// Zipper, the data and config transforms, Tool and the socket channel (ports 9110-9114).
     /// </summary>
     [TestFixture]
     public class UtilityTests
@@ -170,6 +170,14 @@ namespace DORTATOR.Tests
 
         public static void closeSocketServerWithAClient()
         {
+            // The client closes first, and the server closes while a pool thread handles that close.
+            SocketServer closedLast = new SocketServer(9114);
+            SocketClient closedFirst = new SocketClient("localhost", 9114, 60);
+            Assert.IsTrue(Wait.Until(() => closedLast.Opened, 5));
+            closedFirst.close();
+            Thread.Sleep(5);
+            closedLast.close();
+
             SocketServer server = new SocketServer(9113);
             SocketClient client = new SocketClient("localhost", 9113, 60);
             Assert.IsTrue(Wait.Until(() => server.Opened, 5));

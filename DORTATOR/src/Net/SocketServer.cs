@@ -121,7 +121,8 @@ namespace DORTATOR.Net
                 {
                     StringBuilder msg = new StringBuilder();
                     msg.Append("第" + packet.ClientNumber + "号客户端断开了!\r\n");
-                    msg.Append("client IP:" + packet.CurrentSocket.RemoteEndPoint.ToString() + "\r\n");
+                    try { msg.Append("client IP:" + packet.CurrentSocket.RemoteEndPoint.ToString() + "\r\n"); }
+                    catch (ObjectDisposedException) { return; } //close()关闭了客户端socket
                     m_workerSocketList[packet.ClientNumber-1] = null;
                     packet.CurrentSocket.Close();
                     
